@@ -97,16 +97,16 @@ public class ShootingScript : MonoBehaviour
         GameObject _missile = Instantiate(_missilePrefab, _pos, Quaternion.identity);
 
         _missile.GetComponent<Rigidbody>().velocity = new Vector3(angles.x*10, 0, angles.z*10);
-        float _randomX = UnityEngine.Random.value;
-        float _randomZ = UnityEngine.Random.value;
+        float _randomX = UnityEngine.Random.Range(-1f, 1f);
+        float _randomZ = UnityEngine.Random.Range(-1f, 1f);
 
         _missile = Instantiate(_missilePrefab, _pos, Quaternion.identity);
-        // Random.value lies in [0,1], so these extra missiles only head into the +x/+z quadrant at
-        // up to about 7 units per second.
+        // Each component lies in [-1,1], so these extra missiles head in any direction at up to
+        // about 7 units per second.
         _missile.GetComponent<Rigidbody>().velocity = new Vector3(_randomX * 5, 0, _randomZ * 5);
 
-        _randomX = UnityEngine.Random.value;
-        _randomZ = UnityEngine.Random.value;
+        _randomX = UnityEngine.Random.Range(-1f, 1f);
+        _randomZ = UnityEngine.Random.Range(-1f, 1f);
 
         _missile = Instantiate(_missilePrefab, _pos, Quaternion.identity);
         _missile.GetComponent<Rigidbody>().velocity = new Vector3(_randomX * 5, 0, _randomZ * 5);
