@@ -7,6 +7,7 @@ namespace UnityEngine
     {
         const float Width = 800, Height = 600, Near = 0.3f;
         static readonly float halfHeight = (float)System.Math.Tan(30 * System.Math.PI / 180);
+        static readonly float halfWidth = halfHeight * Width / Height;
 
         // The active camera tagged MainCamera.
         public static Camera main
@@ -17,7 +18,7 @@ namespace UnityEngine
         // The ray from the camera through a pixel, starting on the near plane.
         public Ray ScreenPointToRay(Vector3 pos)
         {
-            Vector3 through = new Vector3((2 * pos.x / Width - 1) * halfHeight * Width / Height, -1, (2 * pos.y / Height - 1) * halfHeight);
+            Vector3 through = new Vector3((2 * pos.x / Width - 1) * halfWidth, -1, (2 * pos.y / Height - 1) * halfHeight);
             return new Ray { origin = transform.position + through * Near, direction = through.normalized };
         }
 
@@ -26,7 +27,7 @@ namespace UnityEngine
         {
             Vector3 offset = position - transform.position;
             float depth = -offset.y;
-            return new Vector3((offset.x / (depth * halfHeight * Width / Height) + 1) / 2, (offset.z / (depth * halfHeight) + 1) / 2, depth);
+            return new Vector3((offset.x / (depth * halfWidth) + 1) / 2, (offset.z / (depth * halfHeight) + 1) / 2, depth);
         }
     }
 

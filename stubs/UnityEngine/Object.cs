@@ -173,21 +173,23 @@ namespace UnityEngine
 
         internal float lossyScale { get { return localScale.x * (parent == null ? 1 : parent.lossyScale); } }
 
-        // Scales, turns by the yaw (local (0, 0, 1) to (sin y, 0, cos y)) and moves a local point.
+        // Scales, turns by the yaw and moves a local point.
         Vector3 TransformPoint(Vector3 point)
         {
-            float yaw = localEulerAngles.y * Mathf.PI / 180;
-            Vector3 scaled = new Vector3(point.x * localScale.x, point.y * localScale.y, point.z * localScale.z);
-            Vector3 turned = new Vector3(scaled.x * Mathf.Cos(yaw) + scaled.z * Mathf.Sin(yaw), scaled.y, scaled.z * Mathf.Cos(yaw) - scaled.x * Mathf.Sin(yaw));
-            return position + turned;
+            return position + Turn(new Vector3(point.x * localScale.x, point.y * localScale.y, point.z * localScale.z), localEulerAngles.y);
         }
 
         Vector3 InverseTransformPoint(Vector3 point)
         {
-            float yaw = localEulerAngles.y * Mathf.PI / 180;
-            Vector3 moved = point - position;
-            Vector3 turned = new Vector3(moved.x * Mathf.Cos(yaw) - moved.z * Mathf.Sin(yaw), moved.y, moved.z * Mathf.Cos(yaw) + moved.x * Mathf.Sin(yaw));
+            Vector3 turned = Turn(point - position, -localEulerAngles.y);
             return new Vector3(turned.x / localScale.x, turned.y / localScale.y, turned.z / localScale.z);
+        }
+
+        // Turns about y as Unity does: (0, 0, 1) goes to (sin y, 0, cos y).
+        static Vector3 Turn(Vector3 v, float degrees)
+        {
+            float yaw = degrees * Mathf.PI / 180;
+            return new Vector3(v.x * Mathf.Cos(yaw) + v.z * Mathf.Sin(yaw), v.y, v.z * Mathf.Cos(yaw) - v.x * Mathf.Sin(yaw));
         }
     }
 
