@@ -46,7 +46,7 @@ public class ShootingScript : MonoBehaviour
         
 
 
-        if(Input.GetMouseButtonDown(0)){
+        if(_ms.playing && Input.GetMouseButtonDown(0)){
             //Shoot with active card in deck
             if(_ms.boomHand[_ms.selectedCard] != null){
                 

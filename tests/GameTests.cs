@@ -126,6 +126,10 @@ public class GameTests
         Assert.EndsWith("| asteroids: 0 | missiles: 0 | yaw: 180 | new: single triple", line);
         Assert.Equal("Score: " + ms.getScore(), GameObject.Find("DeathScoreText").GetComponent<Text>().text);
         Assert.Equal(new[] { -40f, 40f }, Cards("NewCards").Select(c => c.localPosition.x));
+        ms.manaCount = 10;
+        Run("click");
+        Assert.Empty(Missiles());
+        Assert.True(ms.manaCount >= 10);
 
         Object.Instantiate(Object.FindObjectOfType<ShootingScript>()._missilePrefab);
         ms._base.transform.position = new Vector3(1, 0, 0);
