@@ -28,10 +28,10 @@ public class DeathScript : MonoBehaviour
 
     void OnEnable(){
         ms.playing = false;
-        GameObject[] opt = GameObject.FindGameObjectsWithTag("Asteroid");
+        GameObject[] asteroids = GameObject.FindGameObjectsWithTag("Asteroid");
 
-        for (int i = 0; i < opt.Length; i++)
-         Destroy(opt[i]);
+        for (int i = 0; i < asteroids.Length; i++)
+         Destroy(asteroids[i]);
 
         _deathCanvas = ms._deathCanvas;
         _deathCanvas.SetActive(true);
