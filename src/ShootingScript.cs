@@ -78,25 +78,25 @@ public class ShootingScript : MonoBehaviour
     }
     
     //Shoot straight
-    void SingleShot(Vector3 angles, float angle){
-        angles = angles.normalized;
+    void SingleShot(Vector3 direction, float angle){
+        direction = direction.normalized;
         Vector3 _pos = _launcher.transform.position; 
                 
         // The spawn point is the launcher position scaled by 1.5 away from the world origin.
         GameObject _missile = Instantiate(_missilePrefab, _pos * 1.5f, Quaternion.identity);
 
         // Only the horizontal direction is used, at a speed of about 10.
-        _missile.GetComponent<Rigidbody>().velocity = new Vector3(angles.x*10, 0, angles.z*10);
+        _missile.GetComponent<Rigidbody>().velocity = new Vector3(direction.x*10, 0, direction.z*10);
     }
 
     //Shoot one missile straight and two missiles in random directions
-    void TripleShot(Vector3 angles, float angle){
-        angles = angles.normalized;
+    void TripleShot(Vector3 direction, float angle){
+        direction = direction.normalized;
         Vector3 _pos = _launcher.transform.position * 1.5f; 
         
         GameObject _missile = Instantiate(_missilePrefab, _pos, Quaternion.identity);
 
-        _missile.GetComponent<Rigidbody>().velocity = new Vector3(angles.x*10, 0, angles.z*10);
+        _missile.GetComponent<Rigidbody>().velocity = new Vector3(direction.x*10, 0, direction.z*10);
         float _randomX = UnityEngine.Random.Range(-1f, 1f);
         float _randomZ = UnityEngine.Random.Range(-1f, 1f);
 
@@ -122,9 +122,8 @@ public class ShootingScript : MonoBehaviour
         // The bomb grows by 0.2 per physics step until its x scale reaches 10, which takes about
         // 45 steps from scale 1, then it shrinks at twice that rate.
         while(bomb.transform.localScale.x < 10){
-            Vector3 _temp = bomb.transform.localScale;
-            Vector3 _tempN = new Vector3(_temp.x + 0.2f, _temp.y + 0.2f, _temp.z + 0.2f);
-            bomb.transform.localScale = _tempN;
+            Vector3 _scale = bomb.transform.localScale;
+            bomb.transform.localScale = new Vector3(_scale.x + 0.2f, _scale.y + 0.2f, _scale.z + 0.2f);
             yield return new WaitForFixedUpdate();
         }
         StartCoroutine(bombShrink());
@@ -133,9 +132,8 @@ public class ShootingScript : MonoBehaviour
     IEnumerator bombShrink(){
         
         while(bomb.transform.localScale.x > 1){
-            Vector3 _temp = bomb.transform.localScale;
-            Vector3 _tempN = new Vector3(_temp.x - 0.4f, _temp.y - 0.4f, _temp.z - 0.4f);
-            bomb.transform.localScale = _tempN;
+            Vector3 _scale = bomb.transform.localScale;
+            bomb.transform.localScale = new Vector3(_scale.x - 0.4f, _scale.y - 0.4f, _scale.z - 0.4f);
             yield return new WaitForFixedUpdate();
         }
     }
