@@ -62,9 +62,9 @@ public class ManagerScript : MonoBehaviour
                     _color.a = 0.7f;
                     _image.color = _color;
                 }
-                // The selection wraps around five slots; adding 4 mod 5 below moves one step left
-                // without going negative.
-                selectedCard = (selectedCard + 1) % 5 ;
+                // The selection wraps around the numBooms slots; adding numBooms - 1 below moves one
+                // step left without going negative.
+                selectedCard = (selectedCard + 1) % numBooms ;
                 if(boomHand[selectedCard] != null){
                     Image _image = boomHand[selectedCard].gameObject.GetComponent<Image>();
                     Color _color = _image.color;
@@ -79,7 +79,7 @@ public class ManagerScript : MonoBehaviour
                     _color.a = 0.7f;
                     _image.color = _color;
                 }
-                selectedCard = (selectedCard + 4) % 5 ;
+                selectedCard = (selectedCard + numBooms - 1) % numBooms ;
                 if(boomHand[selectedCard] != null){
                     Image _image = boomHand[selectedCard].gameObject.GetComponent<Image>();
                     Color _color = _image.color;
